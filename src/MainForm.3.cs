@@ -3,8 +3,6 @@ using System.Windows.Forms;
 using System.Data.SQLite;
 using System.ComponentModel;
 
-using SQLiteDB;
-
 namespace ImportAccess {
    public partial class MainForm : Form {
       /// <summary>

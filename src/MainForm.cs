@@ -103,6 +103,7 @@ namespace ImportAccess
         private int CompletedBankCreditOrder = 0;
         private int CompletedBankSchedule = 0;
 
+        private static DateTime StartTime_;
         private TimeSpan Chrono = DateTime.Now - StartTime_;
 
         private CommonLib.StringsList ItemIdList = new CommonLib.StringsList();
