@@ -1,0 +1,52 @@
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using Xunit;
+
+namespace ImportAccess.Tests
+{
+    public class DocumentTests
+    {
+        [Fact]
+        public void PasswordsAreStoredEncryptedAndEmptyOnesStayEmpty()
+        {
+            using (var folders = new Folders())
+            {
+                folders.InSource("INSERT INTO PROFILES (Id, LoginName, LoginPassword) VALUES (1, 'Alice', 'secret'), (2, 'Bob', '')");
+                using (var form = Drive.Form(folders))
+                    Drive.Import(form);
+
+                var passwords = folders.Rows("SELECT Password FROM USERFILE ORDER BY Id").Select(r => (string)r["Password"]).ToList();
+                Assert.NotEqual("secret", passwords[0]);
+                Assert.NotEmpty(System.Convert.FromBase64String(passwords[0]));
+                Assert.Equal("", passwords[1]);
+            }
+        }
+
+        [Fact]
+        public void DocumentsAreCopiedUnderTheirNewIds()
+        {
+            using (var folders = new Folders())
+            {
+                folders.InSource("INSERT INTO PROFILES (Id, LoginName, LoginPassword) VALUES (1, 'Alice', '')");
+                folders.InSource("INSERT INTO DOCUMENTFILE (Id, Id_File, Title, FileName, FileType, FileSize, Remark) VALUES (5, 1, 'Notes', 'notes.txt', 'txt', 5, 'kept')");
+                folders.SourceDocument(5, "hello");
+                folders.InSource("INSERT INTO DOCUMENTIMG (Id, Id_File, Title, ImgMini) VALUES (6, 1, 'Receipt', @p0)", new byte[] { 9 });
+                File.WriteAllText(Path.Combine(folders.Source, "Images", "Doc6.jpg"), "scan");
+                using (var form = Drive.Form(folders))
+                    Drive.Import(form);
+
+                var document = folders.Rows("SELECT * FROM DOCUMENTFILE").Single();
+                Assert.Equal("notes.txt", document["FileName"]);
+                Assert.Equal("kept", document["Comment"]);
+                using (var zip = ZipFile.OpenRead(Path.Combine(folders.Destination, "Files", "file" + document["Id"] + ".f")))
+                using (var reader = new StreamReader(zip.Entries.Single(e => e.FullName == "notes.txt").Open()))
+                    Assert.Equal("hello", reader.ReadToEnd());
+
+                var image = folders.Rows("SELECT * FROM DOCUMENTIMG").Single();
+                Assert.Equal(new byte[] { 9 }, image["ImgMini"]);
+                Assert.Equal("scan", File.ReadAllText(Path.Combine(folders.Destination, "Images", "Doc" + image["Id"] + ".jpg")));
+            }
+        }
+    }
+}
