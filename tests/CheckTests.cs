@@ -48,12 +48,12 @@ namespace ImportAccess.Tests
         {
             using (var folders = new Folders())
             {
-                folders.InSource("INSERT INTO PROFILES (Id, LoginName) VALUES (1, 'a'), (2, 'b')");
-                folders.InSource("INSERT INTO BANKACCOUNT (Id, Id_File) VALUES (1, 1), (2, 1), (3, 2)");
-                folders.InSource("INSERT INTO BANKOPERATION (Id_File, Id_Bank) VALUES (1, 1), (1, 2), (0, 1), (1, 0)");
-                folders.InSource("INSERT INTO BANKCATEGORY (Id_File, CategoryType) VALUES (1, 1), (1, 1), (1, 1), (1, 2)");
-                folders.InSource("INSERT INTO BANKAUTOMATIC (Id_File, OperationType) VALUES (1, 1), (1, 2), (1, 2), (1, 2), (1, 2)");
-                folders.InSource("INSERT INTO BANKSCHEDULE (Id_File) VALUES (1), (1), (1), (1), (1), (1)");
+                folders.Insert("PROFILES", "Id, LoginName", 1, "a", 2, "b");
+                folders.Insert("BANKACCOUNT", "Id, Id_File", 1, 1, 2, 1, 3, 2);
+                folders.Insert("BANKOPERATION", "Id_File, Id_Bank", 1, 1, 1, 2, 0, 1, 1, 0);
+                folders.Insert("BANKCATEGORY", "Id_File, CategoryType", 1, 1, 1, 1, 1, 1, 1, 2);
+                folders.Insert("BANKAUTOMATIC", "Id_File, OperationType", 1, 1, 1, 2, 1, 2, 1, 2, 1, 2);
+                folders.Insert("BANKSCHEDULE", "Id_File", 1, 1, 1, 1, 1, 1);
                 using (var form = Drive.Form(folders))
                 {
                     string Count(string name) => Drive.Field<Label>(form, "Lab_Count_" + name).Text;

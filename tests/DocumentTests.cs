@@ -12,7 +12,7 @@ namespace ImportAccess.Tests
         {
             using (var folders = new Folders())
             {
-                folders.InSource("INSERT INTO PROFILES (Id, LoginName, LoginPassword) VALUES (1, 'Alice', 'secret'), (2, 'Bob', '')");
+                folders.Insert("PROFILES", "Id, LoginName, LoginPassword", 1, "Alice", "secret", 2, "Bob", "");
                 using (var form = Drive.Form(folders))
                     Drive.Import(form);
 
@@ -28,10 +28,10 @@ namespace ImportAccess.Tests
         {
             using (var folders = new Folders())
             {
-                folders.InSource("INSERT INTO PROFILES (Id, LoginName, LoginPassword) VALUES (1, 'Alice', '')");
-                folders.InSource("INSERT INTO DOCUMENTFILE (Id, Id_File, Title, FileName, FileType, FileSize, Remark) VALUES (5, 1, 'Notes', 'notes.txt', 'txt', 5, 'kept')");
+                folders.Insert("PROFILES", "Id, LoginName, LoginPassword", 1, "Alice", "");
+                folders.Insert("DOCUMENTFILE", "Id, Id_File, Title, FileName, FileType, FileSize, Remark", 5, 1, "Notes", "notes.txt", "txt", 5, "kept");
                 folders.SourceDocument(5, "hello");
-                folders.InSource("INSERT INTO DOCUMENTIMG (Id, Id_File, Title, ImgMini) VALUES (6, 1, 'Receipt', @p0)", new byte[] { 9 });
+                folders.Insert("DOCUMENTIMG", "Id, Id_File, Title, ImgMini", 6, 1, "Receipt", new byte[] { 9 });
                 File.WriteAllText(Path.Combine(folders.Source, "Images", "Doc6.jpg"), "scan");
                 using (var form = Drive.Form(folders))
                     Drive.Import(form);

@@ -41,12 +41,21 @@ namespace ImportAccess.Tests
 
         public void InDestination(string sql, params object[] values) => Execute(DestinationDb, sql, values);
 
+        /// <summary>Inserts rows into a source table: the values, as parameters, fill the columns row after row.</summary>
+        public void Insert(string table, string columns, params object[] values)
+        {
+            int count = columns.Split(',').Length;
+            string placeholders = string.Join(", ", Enumerable.Range(0, count).Select(i => "@p" + i));
+            for (int row = 0; row < values.Length; row += count)
+                InSource("INSERT INTO " + table + " (" + columns + ") VALUES (" + placeholders + ")", values.Skip(row).Take(count).ToArray());
+        }
+
         /// <summary>The destination's rows for the query, each a map of column to value.</summary>
-        public List<Dictionary<string, object>> Rows(string sql)
+        public List<Dictionary<string, object>> Rows(string sql, params object[] values)
         {
             var rows = new List<Dictionary<string, object>>();
             using (var connection = Open(DestinationDb))
-            using (var command = new SQLiteCommand(sql, connection))
+            using (var command = Parameters(new SQLiteCommand(sql, connection), values))
             using (var reader = command.ExecuteReader())
                 while (reader.Read())
                     rows.Add(Enumerable.Range(0, reader.FieldCount).ToDictionary(reader.GetName, reader.GetValue));
@@ -77,11 +86,14 @@ namespace ImportAccess.Tests
         private static void Execute(string path, string sql, params object[] values)
         {
             using (var connection = Open(path))
-            using (var command = new SQLiteCommand(sql, connection))
-            {
-                for (int i = 0; i < values.Length; i++) command.Parameters.AddWithValue("@p" + i, values[i] ?? DBNull.Value);
+            using (var command = Parameters(new SQLiteCommand(sql, connection), values))
                 command.ExecuteNonQuery();
-            }
+        }
+
+        private static SQLiteCommand Parameters(SQLiteCommand command, object[] values)
+        {
+            for (int i = 0; i < values.Length; i++) command.Parameters.AddWithValue("@p" + i, values[i] ?? DBNull.Value);
+            return command;
         }
 
         public void Dispose()

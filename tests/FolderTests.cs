@@ -11,7 +11,7 @@ namespace ImportAccess.Tests
             using (var folders = new Folders())
             using (var form = new MainForm())
             {
-                folders.InSource("INSERT INTO PROFILES (Id, LoginName) VALUES (1, 'a'), (2, 'b')");
+                folders.Insert("PROFILES", "Id, LoginName", 1, "a", 2, "b");
                 form.Show();
                 var source = Drive.Field<TextBox>(form, "Ed_SourcePath");
                 var destination = Drive.Field<TextBox>(form, "Ed_DestinationPath");

@@ -11,22 +11,22 @@ namespace ImportAccess.Tests
         /// <summary>Two profiles, each with items, a budget, an account with operations, an order and a schedule.</summary>
         private static void Seed(Folders folders)
         {
-            folders.InSource("INSERT INTO PROFILES (Id, LoginName, LoginPassword, Functions) VALUES (10, 'Alice', '', 'Owner'), (20, 'Bob', '', 'Partner')");
-            folders.InSource("INSERT INTO BANKCATEGORY (Id, Id_File, CategoryType, Level, Pos, Title) VALUES "
-                + "(100, 10, 1, 0, 5, 'Food'), (101, 10, 1, 1, 7, 'Restaurant'), (102, 10, 2, 0, 1, 'Salary'), (200, 20, 1, 0, 1, 'Rent')");
-            folders.InSource("INSERT INTO BANKBUDGET (Id_Category, Id_SubCategory, Year, January, February, March, April, May, June, July, August, September, October, November, December) "
-                + "VALUES (102, -1, 2009, 100, 100, 100, 100, 100, 100, 100, 100, 100, 100, 100, 100)");
-            folders.InSource("INSERT INTO BANKACCOUNT (Id, Id_File, Title, BankName, Pos, Misc01, ImgMini1) VALUES (7, 10, 'Main', 'Bank A', 1, 'm1', @p0), (8, 20, 'Joint', 'Bank B', 1, '', NULL)",
-                new byte[] { 1, 2, 3 });
+            folders.Insert("PROFILES", "Id, LoginName, LoginPassword, Functions", 10, "Alice", "", "Owner", 20, "Bob", "", "Partner");
+            folders.Insert("BANKCATEGORY", "Id, Id_File, CategoryType, Level, Pos, Title",
+                100, 10, 1, 0, 5, "Food", 101, 10, 1, 1, 7, "Restaurant", 102, 10, 2, 0, 1, "Salary", 200, 20, 1, 0, 1, "Rent");
+            folders.Insert("BANKBUDGET", "Id_Category, Id_SubCategory, Year, January, February, March, April, May, June, July, August, September, October, November, December",
+                102, -1, 2009, 100, 100, 100, 100, 100, 100, 100, 100, 100, 100, 100, 100);
+            folders.Insert("BANKACCOUNT", "Id, Id_File, Title, BankName, Pos, Misc01, ImgMini1",
+                7, 10, "Main", "Bank A", 1, "m1", new byte[] { 1, 2, 3 }, 8, 20, "Joint", "Bank B", 1, "", null);
             File.WriteAllText(Path.Combine(folders.Source, "Images", "BankAccount7.jpg"), "picture");
-            folders.InSource("INSERT INTO BANKOPERATION (Id, Id_File, Id_Bank, Id_Category, Id_SubCategory, Title, OperationDate, OperationType, Amount, Checked) VALUES "
-                + "(1, 10, 7, 100, 101, 'Lunch', @p0, 1, 12.5, 1), (2, 10, 7, 102, -1, 'Pay', @p1, 2, 1000, 0), (3, 20, 8, 200, -1, 'May rent', @p0, 1, 500, 0)",
-                new DateTime(2009, 5, 2), new DateTime(2009, 5, 1));
-            folders.InSource("INSERT INTO BANKAUTOMATIC (Id, Id_File, Id_Bank, Id_Category, Id_SubCategory, OperationType, Title, Amount, Frequency, Day) VALUES "
-                + "(50, 10, 7, 102, -1, 2, 'Pay', 1000, '1', '28'), (60, 20, 8, 200, -1, 1, 'Rent', 500, '1', '5')");
-            folders.InSource("INSERT INTO BANKSCHEDULE (Id, Id_File, Id_Bank, Id_Category, Id_SubCategory, Title, Amount, OperationType, Executed, Automatic) VALUES "
-                + "(70, 10, 7, 100, -1, 'Holidays', 800, 1, 0, 1)");
-            folders.InSource("INSERT INTO COMBOITEMS (Id_File, BankAccount_Misc01, BankAccount_Misc02, BankOperationType) VALUES (0, 'Title', 'Ref', 'Type')");
+            DateTime first = new DateTime(2009, 5, 1), second = new DateTime(2009, 5, 2);
+            folders.Insert("BANKOPERATION", "Id, Id_File, Id_Bank, Id_Category, Id_SubCategory, Title, OperationDate, OperationType, Amount, Checked",
+                1, 10, 7, 100, 101, "Lunch", second, 1, 12.5m, true, 2, 10, 7, 102, -1, "Pay", first, 2, 1000m, false, 3, 20, 8, 200, -1, "May rent", second, 1, 500m, false);
+            folders.Insert("BANKAUTOMATIC", "Id, Id_File, Id_Bank, Id_Category, Id_SubCategory, OperationType, Title, Amount, Frequency, Day",
+                50, 10, 7, 102, -1, 2, "Pay", 1000m, "1", "28", 60, 20, 8, 200, -1, 1, "Rent", 500m, "1", "5");
+            folders.Insert("BANKSCHEDULE", "Id, Id_File, Id_Bank, Id_Category, Id_SubCategory, Title, Amount, OperationType, Executed, Automatic",
+                70, 10, 7, 100, -1, "Holidays", 800m, 1, false, true);
+            folders.Insert("COMBOITEMS", "Id_File, BankAccount_Misc01, BankAccount_Misc02, BankOperationType", 0, "Title", "Ref", "Type");
         }
 
         [Fact]
@@ -87,7 +87,7 @@ namespace ImportAccess.Tests
             using (var folders = new Folders())
             {
                 Seed(folders);
-                folders.InDestination("INSERT INTO USERFILE (Title) VALUES ('Old')");
+                folders.InDestination("INSERT INTO USERFILE (Title) VALUES (@p0)", "Old");
                 string images = Path.Combine(folders.Destination, "Images"), files = Path.Combine(folders.Destination, "Files");
                 foreach (string path in new[] { Path.Combine(images, "Doc1.jpg"), Path.Combine(images, "keep.png"), Path.Combine(files, "file1.f"), Path.Combine(files, "keep.txt") })
                     File.WriteAllText(path, "old");

@@ -19,11 +19,6 @@ namespace System.Data.OleDb
 
         public string ConnectionString { get; set; } = "";
 
-        public ConnectionState State
-        {
-            get { return Inner == null ? ConnectionState.Closed : Inner.State; }
-        }
-
         /// <summary>Opens the Data Source (backslashes read as '/'); the file must exist.</summary>
         public void Open()
         {
