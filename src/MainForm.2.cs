@@ -53,7 +53,7 @@ namespace ImportAccess
             while (OleDataSet.Read())
             {
                // DoEvents lets the form repaint and process input while the loop runs. The
-               // handlers disable the clicked button to limit re-entry.
+               // handlers return at once while an import holds the connections (Importing_).
                ProgressBar_BankOperation.Value++;
                Application.DoEvents();
 
@@ -126,7 +126,7 @@ namespace ImportAccess
                   {
                      // Sélection de l'enregistrement pour forcer le calcul de [Amount]
                      SqliteQueryOperationItem.Sql.Lines[2] = "WHERE[Id_Operation]=" + NewId.ToString();
-                     SqliteQueryBankOperation.Refresh();
+                     SqliteQueryOperationItem.Refresh();
 
                      SqliteQueryOperationItem.Insert();
 
@@ -675,13 +675,20 @@ namespace ImportAccess
       */
       private void Btn_BankAccount_Click(object sender, System.EventArgs e)
       {
+         if (Importing_) return;
          ((System.Windows.Forms.Button)sender).Enabled = false;
 
          OpenConnections();
-         // Each button handler opens and closes its own connections, so a handler can be called
-         // alone or in sequence from Btn_All_Click.
-         Import_BankAccount(Convert.ToInt32(Ed_Access_FileId.Value), Convert.ToInt32(Ed_Sqlite_FileId.Value));
-         CloseConnections();
+         try
+         {
+            // Each button handler opens and closes its own connections, so a handler can be called
+            // alone or in sequence from Btn_All_Click.
+            Import_BankAccount(Convert.ToInt32(Ed_Access_FileId.Value), Convert.ToInt32(Ed_Sqlite_FileId.Value));
+         }
+         finally
+         {
+            CloseConnections();
+         }
 
          ((System.Windows.Forms.Button)sender).Enabled = true;
 
@@ -692,14 +699,21 @@ namespace ImportAccess
       */
       private void Btn_Item_Click(object sender, System.EventArgs e)
       {
+         if (Importing_) return;
          ((System.Windows.Forms.Button)sender).Enabled = false;
 
          OpenConnections();
-         // The item import runs twice, with 1 then 2, and must finish before accounts, orders and
-         // schedules. Those imports resolve categories through ItemIdList.
-         Import_BankItem(Convert.ToInt32(Ed_Access_FileId.Value), Convert.ToInt32(Ed_Sqlite_FileId.Value), 1);
-         Import_BankItem(Convert.ToInt32(Ed_Access_FileId.Value), Convert.ToInt32(Ed_Sqlite_FileId.Value), 2);
-         CloseConnections();
+         try
+         {
+            // The item import runs twice, with 1 then 2, and must finish before accounts, orders and
+            // schedules. Those imports resolve categories through ItemIdList.
+            Import_BankItem(Convert.ToInt32(Ed_Access_FileId.Value), Convert.ToInt32(Ed_Sqlite_FileId.Value), 1);
+            Import_BankItem(Convert.ToInt32(Ed_Access_FileId.Value), Convert.ToInt32(Ed_Sqlite_FileId.Value), 2);
+         }
+         finally
+         {
+            CloseConnections();
+         }
 
          ((System.Windows.Forms.Button)sender).Enabled = true;
       }
@@ -709,12 +723,19 @@ namespace ImportAccess
       */
       private void Btn_Custom_Click(object sender, System.EventArgs e)
       {
+         if (Importing_) return;
          ((System.Windows.Forms.Button)sender).Enabled = false;
 
          OpenConnections();
-         // The -1 must stay in step with the Id_File value written inside Import_ComboBox.
-         Import_ComboBox(0, -1);
-         CloseConnections();
+         try
+         {
+            // The -1 must stay in step with the Id_File value written inside Import_ComboBox.
+            Import_ComboBox(0, -1);
+         }
+         finally
+         {
+            CloseConnections();
+         }
 
          ((System.Windows.Forms.Button)sender).Enabled = true;
       }
@@ -724,13 +745,20 @@ namespace ImportAccess
       */
       private void Btn_BankOrder_Click(object sender, System.EventArgs e)
       {
+         if (Importing_) return;
          ((System.Windows.Forms.Button)sender).Enabled = false;
 
          OpenConnections();
-         // Orders must follow the account import, because they resolve banks through BankIdList
-         // and remap the Id_Order values those operations stored.
-         Import_BankOrder(Convert.ToInt32(Ed_Access_FileId.Value), Convert.ToInt32(Ed_Sqlite_FileId.Value));
-         CloseConnections();
+         try
+         {
+            // Orders must follow the account import, because they resolve banks through BankIdList
+            // and remap the Id_Order values those operations stored.
+            Import_BankOrder(Convert.ToInt32(Ed_Access_FileId.Value), Convert.ToInt32(Ed_Sqlite_FileId.Value));
+         }
+         finally
+         {
+            CloseConnections();
+         }
 
          ((System.Windows.Forms.Button)sender).Enabled = true;
       }
@@ -755,6 +783,7 @@ namespace ImportAccess
       */
       private void Btn_Start_Click(object sender, System.EventArgs e)
       {
+         if (Importing_) return;
          // The database is emptied only if both prompts are accepted. Declining either one still
          // goes on to import on top of the existing data.
          if (MessageBox.Show("Souhaitez-vous vider la base de données de MaxiCompte 3.xx avant d'importer vos anciennes données ?", "IMPORTANT !!", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk) == System.Windows.Forms.DialogResult.Yes)
@@ -779,7 +808,6 @@ namespace ImportAccess
 
             OpenConnections();
             Import_UserFile();
-            CloseConnections();
 
          }
          catch (Exception ex)
@@ -792,6 +820,7 @@ namespace ImportAccess
             // Because this is in finally, the completion message appears even after the error box
             // from the catch block.
             Timer_Chrono.Enabled = false;
+            CloseConnections();
 
             MessageBox.Show("Importation terminée.", "Information", MessageBoxButtons.OK, MessageBoxIcon.Information);
          }
@@ -842,6 +871,7 @@ namespace ImportAccess
       */
       private void Btn_SourcePath_Click(object sender, System.EventArgs e)
       {
+         if (Importing_) return;
          FolderBrowserDialog.SelectedPath = Ed_SourcePath.Text;
          if (FolderBrowserDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
          {
@@ -859,6 +889,7 @@ namespace ImportAccess
       */
       private void Btn_DestinationPath_Click(object sender, System.EventArgs e)
       {
+         if (Importing_) return;
          FolderBrowserDialog.SelectedPath = Ed_DestinationPath.Text;
          if (FolderBrowserDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
          {

@@ -104,6 +104,8 @@ namespace ImportAccess
         private int CompletedBankSchedule = 0;
 
         private static DateTime StartTime_;
+        // Set while an import holds the connections: the import and folder buttons then do nothing.
+        private bool Importing_ = false;
         private TimeSpan Chrono = DateTime.Now - StartTime_;
 
         private CommonLib.StringsList ItemIdList = new CommonLib.StringsList();
@@ -329,7 +331,8 @@ namespace ImportAccess
             Lab_Completed_BankCreditOrder.Text = "(" + CompletedBankCreditOrder + ")";
             Lab_Completed_BankSchedule.Text = "(" + CompletedBankSchedule + ")";
             // DoEvents lets the labels repaint and keeps the window responsive during the long
-            // loops. It also lets user input run in the middle of an import.
+            // loops. It also lets user input run in the middle of an import; the import and folder
+            // buttons return at once until it ends.
             Application.DoEvents();
 
             // A table counts as done once its completed counter reaches the count taken in
@@ -402,10 +405,12 @@ namespace ImportAccess
             DataBaseLib.OLEDB.Connection.DBOpen();
             DataBaseLib.DB.Connection.SetDBString(SqliteConnectionString());
             DataBaseLib.DB.Connection.DBOpen();
+            Importing_ = true;
         }
 
         private void CloseConnections()
         {
+            Importing_ = false;
             DataBaseLib.OLEDB.Connection.DBClose();
             AccessDB_Connection.Dispose();
             DataBaseLib.DB.Connection.DBClose();

@@ -1,6 +1,7 @@
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Windows.Forms;
 using Xunit;
 
 namespace ImportAccess.Tests
@@ -46,6 +47,23 @@ namespace ImportAccess.Tests
                 var image = folders.Rows("SELECT * FROM DOCUMENTIMG").Single();
                 Assert.Equal(new byte[] { 9 }, image["ImgMini"]);
                 Assert.Equal("scan", File.ReadAllText(Path.Combine(folders.Destination, "Images", "Doc" + image["Id"] + ".jpg")));
+            }
+        }
+
+        [Fact]
+        public void ADamagedDocumentStopsTheImportAndClosesTheConnections()
+        {
+            using (var folders = new Folders())
+            {
+                folders.Insert("PROFILES", "Id, LoginName, LoginPassword", 1, "Alice", "");
+                folders.Insert("DOCUMENTFILE", "Id, Id_File, Title, FileName", 5, 1, "Notes", "notes.txt");
+                File.WriteAllText(Path.Combine(folders.Source, "Files", "File5.f"), "not a cabinet");
+                using (var form = Drive.Form(folders))
+                {
+                    var captions = Drive.Answering(() => Drive.Click(form, "Btn_Start_Click", "Btn_Start"), DialogResult.No);
+                    Assert.Equal(new[] { "IMPORTANT !!", "", "Information" }, captions);
+                }
+                Assert.Null(DataBaseLib.OLEDB.Connection.DBConnection);
             }
         }
     }

@@ -111,6 +111,31 @@ namespace ImportAccess.Tests
         }
 
         [Fact]
+        public void AnotherImportButtonClickedDuringTheImportLeavesItRunning()
+        {
+            using (var folders = new Folders())
+            {
+                Seed(folders);
+                using (var form = Drive.Form(folders))
+                {
+                    // The click reaches the form's window through the import's own DoEvents, once the first profile is counted.
+                    Assert.NotEqual(IntPtr.Zero, form.Handle);
+                    var counter = Drive.Field<Label>(form, "Lab_Completed_UserFile");
+                    EventHandler click = null;
+                    click = (sender, e) =>
+                    {
+                        counter.TextChanged -= click;
+                        form.BeginInvoke((Action)(() => Drive.Click(form, "Btn_BankAccount_Click", "Btn_BankAccount")));
+                    };
+                    counter.TextChanged += click;
+                    Drive.Import(form);
+                }
+                Assert.Equal(2, folders.Count("BANKACCOUNT"));
+                Assert.Equal(3, folders.Count("BANKOPERATION"));
+            }
+        }
+
+        [Fact]
         public void TheManualStepsImportOneFile()
         {
             using (var folders = new Folders())
