@@ -18,14 +18,12 @@ namespace ImportAccess
       #region Procedure/fonctions privés
       private void Import_BankOperation(int AccessIdFile, int SqliteIdFile, int AccessIdBank, int SqliteIdBank)
       {
-         OleDbCommand Connect;
-         Connect = new OleDbCommand();
-         Connect.Connection = DataBaseLib.OLEDB.Connection.DBConnection;
+         OleDbCommand AccessCommand = new OleDbCommand();
+         AccessCommand.Connection = DataBaseLib.OLEDB.Connection.DBConnection;
          // Operations are read in date order, so the new Ids follow OperationDate.
-         Connect.CommandText = "SELECT * FROM [BANKOPERATION] WHERE [BANKOPERATION].[Id_Bank]=" + AccessIdBank.ToString() + " ORDER BY [BANKOPERATION].[OperationDate]";
+         AccessCommand.CommandText = "SELECT * FROM [BANKOPERATION] WHERE [BANKOPERATION].[Id_Bank]=" + AccessIdBank.ToString() + " ORDER BY [BANKOPERATION].[OperationDate]";
 
-         OleDbDataReader OleDataSet;
-         OleDataSet = Connect.ExecuteReader();
+         OleDbDataReader AccessBankOperation = AccessCommand.ExecuteReader();
 
          DataBaseLib.DB.QueryDataSet SqliteQueryBankOperation = new DataBaseLib.DB.QueryDataSet();
          // Id_Bank=-1 is only used to open the dataset with the table's columns. The loop replaces
@@ -42,7 +40,7 @@ namespace ImportAccess
          SqliteQueryOperationItem.Sql.Lines.Add("WHERE [Id_File]=" + SqliteIdFile.ToString());
          SqliteQueryOperationItem.Open();
 
-         if (OleDataSet.HasRows)
+         if (AccessBankOperation.HasRows)
          {
             ProgressBar_BankOperation.Value = 0;
             // The maximum comes from a separate count with the same Id_Bank filter as the reader.
@@ -50,7 +48,7 @@ namespace ImportAccess
             // ArgumentOutOfRangeException.
             ProgressBar_BankOperation.Maximum = DataBaseLib.OLEDB.Command.RowsCount("BANKOPERATION", "[BANKOPERATION].[Id_Bank]=" + AccessIdBank.ToString());
 
-            while (OleDataSet.Read())
+            while (AccessBankOperation.Read())
             {
                // DoEvents lets the form repaint and process input while the loop runs. The
                // handlers return at once while an import holds the connections (Importing_).
@@ -72,41 +70,41 @@ namespace ImportAccess
                SqliteQueryBankOperation.SetField("Mod_Date", DateTime.Now);
                // Id_Order holds the Access order id, not a SQLite one, until Import_BankOrder
                // remaps it. Until then the value points into the old numbering.
-               SqliteQueryBankOperation.SetField("Id_Order", OleDataSet["Id_Automatic"]);
+               SqliteQueryBankOperation.SetField("Id_Order", AccessBankOperation["Id_Automatic"]);
                SqliteQueryBankOperation.SetField("Balance", false);
-               SqliteQueryBankOperation.SetField("OperationTitle", OleDataSet["Title"]);
-               SqliteQueryBankOperation.SetField("OperationDate", OleDataSet["OperationDate"]);
-               SqliteQueryBankOperation.SetField("OperationType", OleDataSet["OperationType"]);
-               SqliteQueryBankOperation.SetField("OperationRef", OleDataSet["Reference"]);
+               SqliteQueryBankOperation.SetField("OperationTitle", AccessBankOperation["Title"]);
+               SqliteQueryBankOperation.SetField("OperationDate", AccessBankOperation["OperationDate"]);
+               SqliteQueryBankOperation.SetField("OperationType", AccessBankOperation["OperationType"]);
+               SqliteQueryBankOperation.SetField("OperationRef", AccessBankOperation["Reference"]);
                // A null Amount leaves OperationAmount at whatever the empty record holds. Non-null
                // amounts are converted to decimal.
-               if (OleDataSet["Amount"] != DBNull.Value) SqliteQueryBankOperation.SetField("OperationAmount", Convert.ToDecimal(OleDataSet["Amount"]));
-               SqliteQueryBankOperation.SetField("Checked", OleDataSet["Checked"]);
-               SqliteQueryBankOperation.SetField("CheckedDate", OleDataSet["CheckedDate"]);
+               if (AccessBankOperation["Amount"] != DBNull.Value) SqliteQueryBankOperation.SetField("OperationAmount", Convert.ToDecimal(AccessBankOperation["Amount"]));
+               SqliteQueryBankOperation.SetField("Checked", AccessBankOperation["Checked"]);
+               SqliteQueryBankOperation.SetField("CheckedDate", AccessBankOperation["CheckedDate"]);
 
                // [+1]: on compte les opérations OK ...
                CompletedBankOperation++;
                RefreshCount();
 
                // On marque les traitements programmables
-               if (OleDataSet["Id_Automatic"] != DBNull.Value)
+               if (AccessBankOperation["Id_Automatic"] != DBNull.Value)
                {
                   // An Access Id_Automatic of -99 marks the operation as Balance. It must be set
                   // here, before the Post below, so it is saved with the same record. Id_Order
                   // still receives -99 from the copy above, and Import_BankOrder later resets
                   // those rows to -1.
-                  if (Convert.ToInt32(OleDataSet["Id_Automatic"]) == -99) SqliteQueryBankOperation.SetField("Balance", true);
+                  if (Convert.ToInt32(AccessBankOperation["Id_Automatic"]) == -99) SqliteQueryBankOperation.SetField("Balance", true);
                }
 
                SqliteQueryBankOperation.Post();
 
 
                // Import de l'association rubrique
-               if (OleDataSet["Id_Category"] != DBNull.Value && OleDataSet["Id_SubCategory"] != DBNull.Value)
+               if (AccessBankOperation["Id_Category"] != DBNull.Value && AccessBankOperation["Id_SubCategory"] != DBNull.Value)
                {
                   int Item_Id = -1;
-                  int Id_Category = Convert.ToInt32(OleDataSet["Id_Category"]);
-                  int Id_SubCategory = Convert.ToInt32(OleDataSet["Id_SubCategory"]);
+                  int Id_Category = Convert.ToInt32(AccessBankOperation["Id_Category"]);
+                  int Id_SubCategory = Convert.ToInt32(AccessBankOperation["Id_SubCategory"]);
 
                   if (Id_Category != -1)
                   {
@@ -148,9 +146,9 @@ namespace ImportAccess
          if (ProgressBar_BankOperation.Maximum == 0) ProgressBar_BankOperation.Maximum = 1;
          ProgressBar_BankOperation.Value = ProgressBar_BankOperation.Maximum;
 
-         // DataSet Access
-         OleDataSet.Close();
-         Connect.Dispose();
+         // Reader Access
+         AccessBankOperation.Close();
+         AccessCommand.Dispose();
          // Dataset Sqlite
          SqliteQueryBankOperation.Close();
          SqliteQueryBankOperation.Dispose();
