@@ -516,15 +516,12 @@ namespace ImportAccess
 
         private void Import_BankItemBudget(int AccessIdFile, int SqliteIdFile, int AccessIdItem, int SqliteIdItem, int Level)
         {
-            bool hasSubItemBudget = false;
             // A top-level category is skipped when any budget row exists for one of its
             // sub-categories, so those budgets are carried by the sub-category items instead.
             // GetId returning -1 means no such row was found.
             if (Level == 0
                 && DataBaseLib.OLEDB.Command.GetId("BANKBUDGET", "[BANKBUDGET].[Id_SubCategory]>-1 AND [BANKBUDGET].[Id_Category] = " + AccessIdItem) != -1)
-                hasSubItemBudget = true;
-
-            if (hasSubItemBudget) return;
+                return;
 
             DataBaseLib.OLEDB.QueryDataSet source = new DataBaseLib.OLEDB.QueryDataSet();
             // The yearly budget is the sum of the twelve monthly columns, for example twelve
