@@ -842,9 +842,7 @@ namespace ImportAccess
       private void DeleteDB()
       {
          // Ouverture SQLite
-         DataBaseLib.DB.Connection.SetDBString("Data Source=" + Ed_DestinationPath.Text + "\\SQLite\\maxicompte.db;DateTimeFormat=ISO8601; FailIfMissing=true; Synchronous=off");
-         // FailIfMissing=true makes the open throw when the database file is absent, instead of
-         // creating an empty one. Synchronous=off lets SQLite skip waiting for disk flushes.
+         DataBaseLib.DB.Connection.SetDBString(SqliteConnectionString());
          DataBaseLib.DB.Connection.DBOpen();
 
          // Suppression des données
